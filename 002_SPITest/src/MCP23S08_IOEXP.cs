@@ -41,12 +41,12 @@ namespace SPITest
 
         public byte GetIODirection()
         {
-            byte[] write_buffer_now = { MCP23S08_R_ADDRESS, REGISTER_IODIR_ADDR };
-            byte[] read_buffer_now = new byte[2];
+            byte[] write_buffer_now = { MCP23S08_R_ADDRESS, REGISTER_IODIR_ADDR, 0 };
+            byte[] read_buffer_now = new byte[3];
 
             _spi.WriteRead(write_buffer_now, read_buffer_now);
 
-            return read_buffer_now[1];
+            return read_buffer_now[2];
         }
 
         public void WriteIO(byte output_mask)

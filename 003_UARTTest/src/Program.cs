@@ -83,10 +83,9 @@ namespace UARTTest {
             byte[] buffer1 = new byte[buffer.Length];
             int size = 0;
             foreach (byte b in buffer) {
-                // Every byte except ASCII letters, digits, space, CR and LF is dropped before
-                // decoding. LF is kept, so a "\r\n" sender makes the next command start with '\n'
-                // and draw ERR.
-                if (((b >= '0') && (b <= '9')) || ((b >= 'A') && (b <= 'Z')) || ((b >= 'a') && (b <= 'z')) || b == '\n' || b == '\r' || b == ' ') {
+                // Every byte except ASCII letters, digits, space and CR is dropped before
+                // decoding, LF too, so a "\r\n" sender's commands arrive as they were typed.
+                if (((b >= '0') && (b <= '9')) || ((b >= 'A') && (b <= 'Z')) || ((b >= 'a') && (b <= 'z')) || b == '\r' || b == ' ') {
                     buffer1[size++] = b;
                 }
             }
