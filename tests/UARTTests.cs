@@ -23,10 +23,14 @@ namespace Tests
                 Assert.Equal("*ERR", com1.Term.ReadTo("\r"));
                 Assert.Equal("*OK", com1.Term.ReadTo("\r"));
                 Assert.Equal("-- END --", com1.Term.ReadTo("\r"));
-                for (int i = 0; i < 100 && !output.ToString().Contains("...UART Test ended."); i++)
+                string printed = "";
+                for (int i = 0; i < 100 && !printed.Contains("...UART Test ended."); i++)
+                {
                     System.Threading.Thread.Sleep(50);
-                lock (output)
-                    Assert.Matches(@"GPIO_Pin2: True\s+GPIO_Pin2: False\s+\.\.\.UART Test ended\.", output.ToString());
+                    lock (output)
+                        printed = output.ToString();
+                }
+                Assert.Matches(@"GPIO_Pin2: True\s+GPIO_Pin2: False\s+\.\.\.UART Test ended\.", printed);
             }
             finally
             {
