@@ -18,7 +18,8 @@ namespace Tests
 
             foreach (string report in new[] { "1.65V", "10", "1.65V", "3" })
                 Assert.Equal(report, com1.Term.ReadTo("\r"));
-            Assert.Matches(@"SPI write: 40 00 F0\s+SPI write: 41 00 00\s+SPI write: 0000\s+SPI write: 40 09 01\s+SPI write: 41 09 00\s+1\.65\s+10\s+SPI write: 0000\s+SPI write: 40 09 02", output);
+            // The expander and the ADC each have their own chip select pin, 44 and 43.
+            Assert.Matches(@"SPI pin 44 write: 40 00 F0\s+SPI pin 44 write: 41 00 00\s+SPI pin 43 write: 0000\s+SPI pin 44 write: 40 09 01\s+SPI pin 44 write: 41 09 00\s+1\.65\s+10\s+SPI pin 43 write: 0000\s+SPI pin 44 write: 40 09 02", output);
             Assert.DoesNotContain("FAILED", output);
             Assert.Contains("EndOfStreamException", output);
         }
@@ -49,7 +50,7 @@ namespace Tests
 
             Assert.Equal(0xF0, direction);
             Assert.Equal(0xA0, io);
-            Assert.Equal("SPI write: 40 00 F0\nSPI write: 41 00 00\nSPI write: 40 09 04\nSPI write: 41 09 00\n", output);
+            Assert.Equal("SPI pin 43 write: 40 00 F0\nSPI pin 43 write: 41 00 00\nSPI pin 43 write: 40 09 04\nSPI pin 43 write: 41 09 00\n", output);
         }
     }
 }

@@ -9,12 +9,14 @@ namespace SPITest
     public static class Program
     {
         const Cpu.Pin PIN_SELECT = (Cpu.Pin)43;
+        const Cpu.Pin PIN_SELECT_IOEXP = (Cpu.Pin)44;
         const bool PIN_NOT_INVERTED = false;
         /// <summary>
-        /// ADC and expander share this one SPI object and chip select pin 43, so every transaction
-        /// selects both devices with these settings.
+        /// ADC and expander share this one SPI object, each with its own chip select pin (43 for the
+        /// ADC, 44 for the expander); Main puts the device's Config into the bus before using it.
         /// </summary>
         static SPI.Configuration _spiConfig = new SPI.Configuration(PIN_SELECT, PIN_NOT_INVERTED, 0, 0, false, true, 250, SPI.SPI_module.SPI1);
+        static SPI.Configuration _ioexpConfig = new SPI.Configuration(PIN_SELECT_IOEXP, PIN_NOT_INVERTED, 0, 0, false, true, 250, SPI.SPI_module.SPI1);
         static SPI _spi = new SPI(_spiConfig);
 
         static System.IO.Ports.SerialPort _uart = new System.IO.Ports.SerialPort("COM1", 9600);
@@ -32,6 +34,7 @@ namespace SPITest
             //configure to 4 outputs, 4 inputs
             byte IOEXP_IO_DIRECTION = 0b11110000;
 
+            _spi.Config = _ioexpConfig;
             _ioexp.SetIODirection(IOEXP_IO_DIRECTION);
             // 0xF0 equals IOEXP_IO_DIRECTION; reading it back confirms the direction write reached
             // the expander.
@@ -44,12 +47,14 @@ namespace SPITest
             while (true)
             {
                 //get analog(ADC) voltage
+                _spi.Config = _spiConfig;
                 voltage = _adc.Vin;
                 str = voltage.ToString("F") + "V\r";
                 //print to uart port with 3 significant poits
                 _uart.Write(System.Text.Encoding.UTF8.GetBytes(str), 0, str.Length);
 
                 //select the next LED (rotating)
+                _spi.Config = _ioexpConfig;
                 _ioexp.WriteIO((byte)(LED_ON_gpio_mask << (led_index++ % 4)));
 
                 //on non-ADC GPIOs, reading a switch pressed may also trigger PIN_SELECT, which makes the chip read output instead of the actual GPIO's.
