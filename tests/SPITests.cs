@@ -1,4 +1,3 @@
-using System;
 using Microsoft.SPOT.Hardware;
 using SPITest;
 using Xunit;
