@@ -36,9 +36,8 @@ namespace SPITest
 
             _spi.Config = _ioexpConfig;
             _ioexp.SetIODirection(IOEXP_IO_DIRECTION);
-            // 0xF0 equals IOEXP_IO_DIRECTION; reading it back confirms the direction write reached
-            // the expander.
-            Debug.Assert((_ioexp.GetIODirection()==0xF0), "IOEXP SetIODirection() FAILED!");
+            // Reading the direction back confirms the direction write reached the expander.
+            Debug.Assert((_ioexp.GetIODirection()==IOEXP_IO_DIRECTION), "IOEXP SetIODirection() FAILED!");
 
             _uart.Open();
 
