@@ -80,20 +80,20 @@ namespace UARTTest {
             byte[] buffer = new byte[bytesToRead];
             _uart.Read(buffer, 0, bytesToRead);
 
-            byte[] buffer1 = new byte[buffer.Length];
+            byte[] filteredBuffer = new byte[buffer.Length];
             int size = 0;
             foreach (byte b in buffer) {
                 // Every byte except ASCII letters, digits, space and CR is dropped before
                 // decoding, LF too, so a "\r\n" sender's commands arrive as they were typed.
                 if (((b >= '0') && (b <= '9')) || ((b >= 'A') && (b <= 'Z')) || ((b >= 'a') && (b <= 'z')) || b == '\r' || b == ' ') {
-                    buffer1[size++] = b;
+                    filteredBuffer[size++] = b;
                 }
             }
 
             // The handler runs on a different thread from Main, so the buffer and queue are only
             // touched under this lock.
             lock (_syncLock) {
-                _inBuffer += new string(Encoding.UTF8.GetChars(buffer1, 0, size));
+                _inBuffer += new string(Encoding.UTF8.GetChars(filteredBuffer, 0, size));
                 parseCommands();
             }
         }
