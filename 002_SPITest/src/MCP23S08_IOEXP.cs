@@ -41,12 +41,12 @@ namespace SPITest
 
         public byte GetIODirection()
         {
-            byte[] write_buffer_now = { MCP23S08_R_ADDRESS, REGISTER_IODIR_ADDR, 0 };
-            byte[] read_buffer_now = new byte[3];
+            byte[] write_buffer = { MCP23S08_R_ADDRESS, REGISTER_IODIR_ADDR, 0 };
+            byte[] read_buffer = new byte[3];
 
-            _spi.WriteRead(write_buffer_now, read_buffer_now);
+            _spi.WriteRead(write_buffer, read_buffer);
 
-            return read_buffer_now[2];
+            return read_buffer[2];
         }
 
         public void WriteIO(byte output_mask)
@@ -61,12 +61,12 @@ namespace SPITest
         {
             // The trailing zero is a dummy byte clocked out so the register value comes back in
             // index 2.
-            byte[] write_buffer_now = { MCP23S08_R_ADDRESS, REGISTER_GPIO_ADDR, 0 };
-            byte[] read_buffer_now = new byte[3];
+            byte[] write_buffer = { MCP23S08_R_ADDRESS, REGISTER_GPIO_ADDR, 0 };
+            byte[] read_buffer = new byte[3];
 
-            _spi.WriteRead(write_buffer_now, read_buffer_now);
+            _spi.WriteRead(write_buffer, read_buffer);
 
-            return read_buffer_now[2];
+            return read_buffer[2];
         }
 
     }

@@ -14,13 +14,13 @@ namespace SPITest
         {
             get
             {
-                ushort[] write_buffer_now=new ushort[1], read_buffer_now=new ushort[1];
+                ushort[] write_buffer=new ushort[1], read_buffer=new ushort[1];
 
-                _spi.WriteRead(write_buffer_now, read_buffer_now);
+                _spi.WriteRead(write_buffer, read_buffer);
 
                 // The raw word is shifted right one bit and masked to 13 bits, then scaled by a
                 // 3.3 V reference over 4096; a raw value of 2048 gives 1.65 V.
-                return (3.3f * ((read_buffer_now[0]>>1) & 0x1FFF) / 4096.0f);       //this is also referred as a VREF(on Tinyclr OS) - Vtool values
+                return (3.3f * ((read_buffer[0]>>1) & 0x1FFF) / 4096.0f);       //this is also referred as a VREF(on Tinyclr OS) - Vtool values
             }
         }
     }
