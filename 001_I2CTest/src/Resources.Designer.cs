@@ -36,8 +36,7 @@ namespace I2CTest {
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static string GetString(Resources.StringResources id)
         {
-            var ret = global::Microsoft.SPOT.ResourceUtility.GetObject(ResourceManager, id);
-            return (string)ret;
+            return (string)global::Microsoft.SPOT.ResourceUtility.GetObject(ResourceManager, id);
         }
 
         // IMPORTANT!  This list must remain sorted in ascending order!

@@ -54,8 +54,7 @@ namespace SPITest {
         /// </summary>
         internal static global::System.String GetString(StringResources id)
         {
-            global::System.String result = (global::System.String)Microsoft.SPOT.ResourceUtility.GetObject(ResourceManager, id);
-            return result;
+            return (global::System.String)Microsoft.SPOT.ResourceUtility.GetObject(ResourceManager, id);
         }
         
     }
